@@ -4,7 +4,7 @@ namespace Dravora.JsonServices.Application
 {
     public static class SurfacesHelper
     {
-        public static Surfaces AbbreviatedStringToSurfaces(string s)
+        public static Surfaces AbbreviatedStringToSurfaces(this string s)
         {
             var result = Surfaces.None;
 

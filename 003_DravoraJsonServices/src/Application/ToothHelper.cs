@@ -2,7 +2,7 @@ namespace Dravora.JsonServices.Application
 {
     public static class ToothHelper
     {
-        public static bool IsPosterior(int tooth)
+        public static bool IsPosterior(this int tooth)
         {
             return !IsAnterior(tooth);
         }

@@ -12,8 +12,8 @@ namespace Dravora.eDental.Infrastructure.ExtensionMethods
         /// </summary>
         public static IEnumerable<string> SplitIntoLines(this string s, StringSplitOptions options = StringSplitOptions.None)
         {
-            // RemoveEmptyEntries also drops whitespace-only lines, not just empty ones.
-            bool allowEmptyLines = (options & StringSplitOptions.RemoveEmptyEntries) == 0;
+            // RemoveEmptyLines also drops whitespace-only lines, not just empty ones.
+            bool allowEmptyLines = (options & StringSplitOptions.RemoveEmptyLines) == 0;
 
             using (var sr = new StringReader(s))
             {

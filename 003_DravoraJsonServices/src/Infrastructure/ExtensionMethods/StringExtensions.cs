@@ -8,12 +8,12 @@ namespace Dravora.JsonServices.Infrastructure.ExtensionMethods
     public static class StringExtensions
     {
         /// <summary>
-        /// Reading stops at the end of input. With RemoveEmptyEntries, whitespace-only lines are
+        /// Reading stops at the end of input. With RemoveEmptyLines, whitespace-only lines are
         /// dropped as well as empty ones.
         /// </summary>
         public static IEnumerable<string> SplitIntoLines(this string s, StringSplitOptions options = StringSplitOptions.None)
         {
-            bool allowEmptyLines = (options & StringSplitOptions.RemoveEmptyEntries) == 0;
+            bool allowEmptyLines = (options & StringSplitOptions.RemoveEmptyLines) == 0;
 
             using (var sr = new StringReader(s))
             {

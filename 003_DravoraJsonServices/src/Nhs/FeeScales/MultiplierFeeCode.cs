@@ -6,7 +6,7 @@ using Dravora.JsonServices.Nhs.FeeScales.Interfaces;
 namespace Dravora.JsonServices.Nhs.FeeScales
 {
     /// <summary>A fee code where several instances are permitted but the fee increases for each separate performance.</summary>
-    public class MultiplierFeeCode : FeeCode
+    public class MultiplierFeeCode : FeeCode, IFeeCode
     {
         /// <summary>Constructor</summary>
         /// <param name="code">The fee code</param>

@@ -9,7 +9,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
 {
     /// <summary>A fee code where several instances are permitted and the fee increases in discrete steps after a certain instance is exceeded.</summary>
     /// <seealso cref="FeeCode" />
-    public class SteppedFeeCode : FeeCode
+    public class SteppedFeeCode : FeeCode, IFeeCode
     {
         /// <summary>Constructor</summary>
         /// <param name="code">The fee code</param>
