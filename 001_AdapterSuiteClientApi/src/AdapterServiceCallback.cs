@@ -46,6 +46,11 @@ namespace AdapterSuite.ClientApi
             // A new Guid is returned on every read, so two reads of Id never compare equal.
             get { return Guid.NewGuid(); }
         }
+
+        Guid IAdapterServiceCallback.get_Id()
+        {
+            return Id;
+        }
         #endregion
 
     }

@@ -55,4 +55,14 @@ namespace AdapterSuite.ClientApi.AdapterService
             [OperationContract(Action="http://tempuri.org/IAdapterService/get_Id", ReplyAction="http://tempuri.org/IAdapterService/get_IdResponse")]
             System.Guid get_Id();
         }
+
+        [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
+        public interface IAdapterServiceChannel : IAdapterService, IClientChannel
+        {
+        }
+
+        [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
+        public interface IAdapterAdminServiceChannel : IAdapterAdminService, IClientChannel
+        {
+        }
 }

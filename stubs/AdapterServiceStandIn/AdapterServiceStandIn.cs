@@ -1,0 +1,252 @@
+// Stand-in for the Adapter Service, the Windows service that carries messages to and from the NHS.
+// It hosts IAdapterService (duplex, with sessions) and IAdapterAdminService on the addresses of the
+// Client API's configuration file, keeps a queue of replies and an audit trail in memory, and does
+// not reach the NHS: the reply to a request is the request text itself.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Configuration;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
+using System.Threading;
+using System.Xml.Linq;
+using AdapterSuite.ClientApi.AdapterService;
+
+namespace AdapterServiceStandIn
+{
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    public class AdapterServiceStandIn : IAdapterService, IAdapterAdminService, IDisposable, IServiceBehavior, IErrorHandler
+    {
+        public const string NoResponseFault = "800001";
+        public const string BackupExistsFault = "800002";
+        public const string NoBackupFault = "800003";
+
+        private readonly object locker = new object();
+        private readonly List<IAdapterServiceCallback> subscribers = new List<IAdapterServiceCallback>();
+        private readonly List<QueuedReply> queue = new List<QueuedReply>();
+        private readonly List<string> auditTrail = new List<string>();
+        private readonly TimeSpan outstandingAfter;
+        private readonly Timer outstandingTimer;
+        private ServiceHost[] hosts = new ServiceHost[0];
+
+        public AdapterServiceStandIn(TimeSpan outstandingAfter)
+        {
+            this.outstandingAfter = outstandingAfter;
+            outstandingTimer = new Timer(_ => RaiseOutstanding(), null, 1000, 1000);
+        }
+
+        /// <summary>
+        /// Opens both services on the addresses of the client endpoints in the given configuration
+        /// file, after creating the Client API's event source and log when they are missing.
+        /// </summary>
+        public void Open(string configFile)
+        {
+            if (!EventLog.SourceExists("ClientApi"))
+                EventLog.CreateEventSource("ClientApi", "AdapterSuite");
+
+            var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap {ExeConfigFilename = configFile}, ConfigurationUserLevel.None);
+            var endpoints = ServiceModelSectionGroup.GetSectionGroup(config).Client.Endpoints.Cast<ChannelEndpointElement>().ToList();
+            var binding = new NetTcpBinding(SecurityMode.None) {TransactionFlow = true};
+
+            // One host for each contract: Mono's ServiceHost listens on the first port alone. Its Open
+            // leaves an ambient transaction on the calling thread, so the caller's is put back.
+            var current = System.Transactions.Transaction.Current;
+            hosts = new[] {typeof(IAdapterService), typeof(IAdapterAdminService)}.Select(contract =>
+            {
+                var host = new ServiceHost(this);
+                host.Description.Behaviors.Add(this);
+                host.AddServiceEndpoint(contract, binding, endpoints.Single(x => x.Contract == "AdapterService." + contract.Name).Address);
+                host.Open();
+                return host;
+            }).ToArray();
+            System.Transactions.Transaction.Current = current;
+        }
+
+        /// <summary>Closes the services, as when the Adapter Service stops.</summary>
+        public void Close()
+        {
+            lock (locker) subscribers.Clear();
+            foreach (var host in hosts)
+                host.Abort();
+            hosts = new ServiceHost[0];
+        }
+
+        public void Dispose()
+        {
+            outstandingTimer.Dispose();
+            Close();
+        }
+
+        /// <summary>
+        /// Gives the replies for a request. The NHS is not reached, so the reply is the request
+        /// itself.
+        /// </summary>
+        protected virtual IEnumerable<string> GetReplies(string request)
+        {
+            yield return request;
+        }
+
+        public void Subscribe()
+        {
+            var callback = OperationContext.Current.GetCallbackChannel<IAdapterServiceCallback>();
+            lock (locker)
+                if (!subscribers.Contains(callback))
+                    subscribers.Add(callback);
+        }
+
+        public int GetConnectedClients()
+        {
+            lock (locker) return OpenSubscribers().Count;
+        }
+
+        public void SendRequest(string request)
+        {
+            var callback = OperationContext.Current.GetCallbackChannel<IAdapterServiceCallback>();
+            var replies = GetReplies(request).ToList();
+            lock (locker)
+            {
+                auditTrail.Add($"{DateTime.Now:s} request: {request}");
+                queue.AddRange(replies.Select(x => new QueuedReply(x)));
+            }
+            // Responded is raised once for each queued reply, after this call has returned.
+            ThreadPool.QueueUserWorkItem(_ => { foreach (var reply in replies) Notify(new[] {callback}, x => x.Responded()); });
+        }
+
+        public ResponseDto GetResponse()
+        {
+            lock (locker)
+            {
+                if (queue.Count == 0)
+                    throw new FaultException(new FaultReason("No response is waiting to be collected."), new FaultCode(NoResponseFault));
+
+                var reply = queue[0];
+                queue.RemoveAt(0);
+                auditTrail.Add($"{DateTime.Now:s} response: {reply.Body}");
+                return new ResponseDto {Body = reply.Body};
+            }
+        }
+
+        public string BackupDatabase(string filename, bool overWrite)
+        {
+            if (File.Exists(filename) && !overWrite)
+                throw new FaultException(new FaultReason($"The backup file '{filename}' already exists."), new FaultCode(BackupExistsFault));
+
+            lock (locker)
+                new XElement("database",
+                    queue.Select(x => new XElement("reply", new XAttribute("queued", x.Queued), x.Body)),
+                    auditTrail.Select(x => new XElement("audit", x))).Save(filename);
+            return Path.GetFullPath(filename);
+        }
+
+        public bool RestoreDatabase(string filename)
+        {
+            if (!File.Exists(filename))
+                throw new FaultException(new FaultReason($"The backup file '{filename}' does not exist."), new FaultCode(NoBackupFault));
+
+            var database = XElement.Load(filename);
+            lock (locker)
+            {
+                queue.Clear();
+                queue.AddRange(database.Elements("reply").Select(x => new QueuedReply(x.Value, (DateTime)x.Attribute("queued"))));
+                auditTrail.Clear();
+                auditTrail.AddRange(database.Elements("audit").Select(x => x.Value));
+            }
+            return true;
+        }
+
+        public void ExportAuditTrail(string filepath)
+        {
+            lock (locker) File.WriteAllLines(filepath, auditTrail);
+        }
+
+        public void CleardownAuditTrail()
+        {
+            lock (locker) auditTrail.Clear();
+        }
+
+        private void RaiseOutstanding()
+        {
+            List<IAdapterServiceCallback> callbacks;
+            lock (locker)
+            {
+                var overdue = queue.Where(x => !x.Reported && DateTime.Now - x.Queued > outstandingAfter).ToList();
+                if (overdue.Count == 0)
+                    return;
+                overdue.ForEach(x => x.Reported = true);
+                callbacks = OpenSubscribers();
+            }
+            Notify(callbacks, x => x.Outstanding());
+        }
+
+        private List<IAdapterServiceCallback> OpenSubscribers()
+        {
+            subscribers.RemoveAll(x => ((ICommunicationObject)x).State != CommunicationState.Opened);
+            return subscribers.ToList();
+        }
+
+        private static void Notify(IEnumerable<IAdapterServiceCallback> callbacks, Action<IAdapterServiceCallback> call)
+        {
+            foreach (var callback in callbacks)
+            {
+                try
+                {
+                    call(callback);
+                }
+                catch (Exception ex) when (ex is CommunicationException || ex is ObjectDisposedException)
+                {
+                    Console.WriteLine("A subscriber could not be called: " + ex.Message);
+                }
+            }
+        }
+
+        public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+            foreach (ChannelDispatcher dispatcher in serviceHostBase.ChannelDispatchers)
+                dispatcher.ErrorHandlers.Add(this);
+        }
+
+        public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase, Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+        }
+
+        /// <summary>
+        /// Sends a FaultException with its own reason, which Mono's dispatcher would otherwise turn
+        /// into an internal service fault. Mono's WCF reads no fault code of its own, numeric or
+        /// not, so the fault goes as a Sender fault whose reason starts with the code.
+        /// </summary>
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            if (error is FaultException faultException)
+                fault = Message.CreateMessage(version, MessageFault.CreateFault(FaultCode.CreateSenderFaultCode(null),
+                    $"{faultException.Code.Name} - {faultException.Reason}"), faultException.Action);
+        }
+
+        public bool HandleError(Exception error)
+        {
+            return error is FaultException;
+        }
+
+        private class QueuedReply
+        {
+            public QueuedReply(string body, DateTime? queued = null)
+            {
+                Body = body;
+                Queued = queued ?? DateTime.Now;
+            }
+
+            public string Body { get; }
+            public DateTime Queued { get; }
+            public bool Reported { get; set; }
+        }
+    }
+}
