@@ -19,8 +19,14 @@ namespace Dravora.eDental
         /// </summary>
         public static void Initialize(string staticJson, IEDentalCallback callback)
         {
+            Callback = callback;
             container = new Container(new EDentalRegistry(staticJson, callback));
         }
+
+        /// <summary>
+        /// The host's callback, for reporting a request that failed.
+        /// </summary>
+        public static IEDentalCallback Callback { get; private set; }
 
         public static object HandleRequest(string json)
         {

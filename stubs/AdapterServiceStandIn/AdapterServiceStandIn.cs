@@ -1,7 +1,8 @@
 // Stand-in for the Adapter Service, the Windows service that carries messages to and from the NHS.
 // It hosts IAdapterService (duplex, with sessions) and IAdapterAdminService on the addresses of the
 // Client API's configuration file, keeps a queue of replies and an audit trail in memory, and does
-// not reach the NHS: the reply to a request is the request text itself.
+// not reach the NHS: it acknowledges and answers eDental request envelopes from their own values,
+// and sends any other request back as its reply.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -84,12 +85,65 @@ namespace AdapterServiceStandIn
         }
 
         /// <summary>
-        /// Gives the replies for a request. The NHS is not reached, so the reply is the request
-        /// itself.
+        /// Gives the replies for a request. The NHS is not reached: an eDental request envelope is
+        /// acknowledged and answered from its own values, and any other request comes back as it
+        /// is.
         /// </summary>
         protected virtual IEnumerable<string> GetReplies(string request)
         {
-            yield return request;
+            XElement envelope = null;
+            try
+            {
+                envelope = XElement.Parse(request);
+            }
+            catch (System.Xml.XmlException)
+            {
+            }
+
+            if (envelope?.Name.Namespace != EDental || !eDentalReplies.ContainsKey(envelope.Name.LocalName))
+                return new[] {request};
+
+            var reply = eDentalReplies[envelope.Name.LocalName](envelope);
+            return new[]
+            {
+                Reply(envelope, "AcknowledgeEnv", new XElement(EDental + "Acknowledge",
+                    new XElement(EDental + "Code", 0),
+                    new XElement(EDental + "Description", "Received by the Adapter Service stand-in."))),
+                Reply(envelope, reply.Name.LocalName + "Env", reply)
+            };
+        }
+
+        private static readonly XNamespace EDental = "http://www.eps.nds.scot.nhs.uk";
+
+        private static readonly Dictionary<string, Func<XElement, XElement>> eDentalReplies = new Dictionary<string, Func<XElement, XElement>>
+        {
+            ["DentalClaimRequestEnv"] = request => new XElement(EDental + "DentalClaimResponse",
+                request.Descendants(EDental + "PracticeClaimReference").Single(),
+                new XElement(EDental + "ClaimValidationFlag", true)),
+            ["DentalPatientDetailsRequestEnv"] = request =>
+            {
+                var patient = request.Descendants(EDental + "PatientDetails").Single();
+                return new XElement(EDental + "DentalPatientDetailsResponse",
+                    request.Descendants(EDental + "PatientDetailsRequestReference").Single(),
+                    new XElement(EDental + "PatientDetailsResponseReference", Guid.NewGuid().ToString("N")),
+                    new XElement(EDental + "PatientFoundFlag", true),
+                    new XElement(EDental + "PatientDetails",
+                        new[] {"FamilyName", "GivenName", "DateOfBirth", "Sex", "PostCode"}.Select(x => patient.Descendants(EDental + x).Single())));
+            },
+            ["DentalReconciliationFileRequestEnv"] = request => new XElement(EDental + "DentalReconciliationFileResponse",
+                new XElement(EDental + "ResponseDetails",
+                    new XElement(EDental + "ScheduleDate", DateTime.Today.ToString("yyyy-MM-dd"))))
+        };
+
+        /// <summary>
+        /// An envelope carrying the request's transaction id, time and time to live.
+        /// </summary>
+        private static string Reply(XElement request, string envelopeName, XElement body)
+        {
+            return new XElement(EDental + envelopeName,
+                new XElement(EDental + "TransactionHeader",
+                    new[] {"AppSTTL", "AppTransID", "AppTransDateTime"}.Select(x => request.Descendants(EDental + x).Single())),
+                new XElement(EDental + "AppBodies", body)).ToString();
         }
 
         public void Subscribe()

@@ -23,7 +23,7 @@ namespace Dravora.eDental.Application
             string folder = GetRequestResponseFolder(type);
             string extension = fileType.ToString().ToLowerInvariant();
 
-            string path = Path.Combine(myDocuments, @"Dravora\eDental\Messages", folder, messageType, extension);
+            string path = Path.Combine(myDocuments, "Dravora", "eDental", "Messages", folder, messageType, extension);
             Directory.CreateDirectory(path);
             return path;
         }

@@ -51,14 +51,14 @@ namespace Dravora.eDental.Application.Xml
         /// </summary>
         private static void GetSchemaDirectory()
         {
-            schemaDirectory = @"eDental\XmlSchemas";
+            schemaDirectory = Path.Combine("eDental", "XmlSchemas");
             if (Directory.Exists(schemaDirectory))
                 return;
 
             schemaDirectory = Path.Combine("..", schemaDirectory);
             if (!Directory.Exists(schemaDirectory))
             {
-                var firstGuess = Path.GetFullPath(@"eDental\XmlSchemas");
+                var firstGuess = Path.GetFullPath(Path.Combine("eDental", "XmlSchemas"));
                 var secondGuess = Path.GetFullPath(schemaDirectory);
                 throw new DirectoryNotFoundException($"eDental XML schema directory (either {firstGuess} or {secondGuess}) not found.");
             }

@@ -45,9 +45,10 @@ namespace Dravora.eDental.RequestProcessing.Requests
             // The reference is stored before the build, so an error raised later still reports the
             // right claim.
             claimReference = jsonParameters.Reference.ClaimReference;
-            sttl = jsonParameters.Header.Sttl;
 
             var request = builder.Build(jsonParameters);
+            // Read after the build, which sets the default time to live.
+            sttl = jsonParameters.Header.Sttl;
 
             logger.Log("ClaimRequest XML: " + request);
 
