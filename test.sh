@@ -7,7 +7,8 @@ export MONO_EVENTLOG_TYPE="local:$PWD/.eventlog"
 dotnet build Dravora.sln -nologo -v q || exit 1
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
-mono "$runner" $(ls ./*/tests/bin/Debug/*.Tests.dll) -parallel none -noshadow 2>&1 | tee "$log" | grep -v '^Retrieved '
+# The eDental audit goes to the documents folder, which Mono takes from HOME.
+HOME="$(mktemp -d)" mono "$runner" $(ls ./*/tests/bin/Debug/*.Tests.dll) -parallel none -noshadow 2>&1 | tee "$log" | grep -v '^Retrieved '
 status=${PIPESTATUS[0]}
 python3 - "$log" <<'PY'
 import re, sys

@@ -24,7 +24,6 @@ namespace AdapterServiceStandIn
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class AdapterServiceStandIn : IAdapterService, IAdapterAdminService, IDisposable, IServiceBehavior, IErrorHandler
     {
-        public const string NoResponseFault = "800001";
         public const string BackupExistsFault = "800002";
         public const string NoBackupFault = "800003";
 
@@ -176,8 +175,11 @@ namespace AdapterServiceStandIn
         {
             lock (locker)
             {
+                // Mono's duplex channel cannot deliver a fault (the call waits out its timeout and
+                // the channel is left broken), so with nothing queued the answer is no ResponseDto:
+                // the client fails on it and returns false.
                 if (queue.Count == 0)
-                    throw new FaultException(new FaultReason("No response is waiting to be collected."), new FaultCode(NoResponseFault));
+                    return null;
 
                 var reply = queue[0];
                 queue.RemoveAt(0);
