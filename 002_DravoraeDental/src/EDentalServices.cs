@@ -1,3 +1,4 @@
+using System;
 using Dravora.eDental.DpdAdapter;
 using Dravora.eDental.ResponseProcessing;
 using Dravora.eDental.Infrastructure;
@@ -21,6 +22,8 @@ namespace Dravora.eDental
         {
             Callback = callback;
             container = new Container(new EDentalRegistry(staticJson, callback));
+            // The fee file check starts after a short delay, so Initialize returns at once.
+            container.GetInstance<IFeeFilesService>().StartChecking(TimeSpan.FromSeconds(2));
         }
 
         /// <summary>

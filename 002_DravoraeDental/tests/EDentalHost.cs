@@ -59,9 +59,9 @@ namespace Dravora.eDental.Tests
         }
 
         /// <summary>Waits for a message of the type whose parameters pass the test.</summary>
-        public JToken WaitFor(string type, Func<JToken, bool> test)
+        public JToken WaitFor(string type, Func<JToken, bool> test, int seconds = 15)
         {
-            var deadline = DateTime.Now.AddSeconds(15);
+            var deadline = DateTime.Now.AddSeconds(seconds);
             do
             {
                 lock (messages)
