@@ -116,10 +116,10 @@ namespace Dravora.eDental.Tests
             Assert.True((new FeeFiles() - new FeeFiles()).IsEmpty());
         }
 
-        public string Get(string url) => throw new NotSupportedException();
+        string IWebDownloader.Get(string url) => throw new NotSupportedException();
 
-        public void DownloadFile(string url, string path) => downloads.Add(path);
+        void IWebDownloader.DownloadFile(string url, string path) => downloads.Add(path);
 
-        public void Log(string message) => logged.Add(message);
+        void IDravoraLogger.Log(string message) => logged.Add(message);
     }
 }
