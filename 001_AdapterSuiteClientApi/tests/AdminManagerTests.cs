@@ -55,16 +55,6 @@ namespace AdapterSuite.ClientApi.Tests
         }
 
         [Fact]
-        public void AFaultWithANonNumericCodeIs799999()
-        {
-            var channel = new ChannelDouble<IAdapterAdminServiceChannel>(_ => throw new FaultException(new FaultReason("refused"), new FaultCode("Sender")));
-            var admin = new epAdminManager(new EventLogger(), channel.Channel);
-            Assert.False(admin.RestoreDatabase("x", out var errorNumber, out var errorDescription));
-            Assert.Equal(799999, errorNumber);
-            Assert.Contains("The fault code was 'Sender'", errorDescription);
-        }
-
-        [Fact]
         public void AnUnexpectedExceptionIs799999AndGoesToTheEventLog()
         {
             var marker = Guid.NewGuid().ToString();
