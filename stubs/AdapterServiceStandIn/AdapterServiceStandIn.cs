@@ -73,7 +73,7 @@ namespace AdapterServiceStandIn
         {
             lock (locker) subscribers.Clear();
             foreach (var host in hosts)
-                host.Abort();
+                host.Close();
             hosts = new ServiceHost[0];
         }
 
