@@ -8,7 +8,7 @@ dotnet build Dravora.sln -nologo -v q || exit 1
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
 # The eDental audit goes to the documents folder, which Mono takes from HOME.
-HOME="$(mktemp -d)" mono "$runner" $(ls ./*/tests/bin/Debug/*.Tests.dll) -parallel none -noshadow 2>&1 | tee "$log" | grep -v '^Retrieved '
+HOME="$(mktemp -d)" timeout 1200 mono "$runner" $(ls ./*/tests/bin/Debug/*.Tests.dll) -parallel none -noshadow -noappdomain 2>&1 | tee "$log" | grep -v '^Retrieved '
 status=${PIPESTATUS[0]}
 python3 - "$log" <<'PY'
 import re, sys

@@ -15,14 +15,15 @@ namespace Dravora.eDental.Tests
     /// </summary>
     public class EDentalHost : IEDentalCallback, IDisposable
     {
-        public static readonly string DataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+        public static readonly string TestFolder = Path.GetDirectoryName(typeof(EDentalHost).Assembly.Location);
+        public static readonly string DataPath = Path.Combine(TestFolder, "data");
 
         private readonly List<JObject> messages = new List<JObject>();
 
         public EDentalHost()
         {
             // The validator finds eDental/XmlSchemas under the current folder.
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.SetCurrentDirectory(TestFolder);
             AppDataPath = Path.Combine(Path.GetTempPath(), "EDentalTests", Guid.NewGuid().ToString("N"));
             PracticeJson = new JObject
             {

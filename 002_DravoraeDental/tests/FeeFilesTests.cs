@@ -63,7 +63,7 @@ namespace Dravora.eDental.Tests
             File.WriteAllText(Path.Combine(served, "FeeScales", name + ".nhfx"), "scale");
             File.WriteAllText(Path.Combine(served, "FeeInformation", name + ".mfix"), "information");
             var port = FreePort();
-            var script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "FeeServer", "fee_server.py"));
+            var script = Path.GetFullPath(Path.Combine(EDentalHost.TestFolder, "..", "..", "..", "..", "stubs", "FeeServer", "fee_server.py"));
             using (var server = Process.Start(new ProcessStartInfo("python3", $"\"{script}\" \"{served}\" {port}") {UseShellExecute = false, RedirectStandardOutput = true}))
             {
                 try

@@ -13,7 +13,7 @@ namespace Dravora.JsonServices.Tests
     /// </summary>
     public class JsonServicesFixture : IJsonServicesCallback
     {
-        public static readonly string DataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "FeeScales");
+        public static readonly string DataPath = Path.Combine(Path.GetDirectoryName(typeof(JsonServicesFixture).Assembly.Location), "data", "FeeScales");
 
         public JsonServicesFixture()
         {
