@@ -2,7 +2,8 @@
 // ConfigurationDuplexChannelFactory<T>, which Mono's System.ServiceModel does not hold. Compiled
 // into AdapterSuite.ClientApi only when not building on Windows. Each takes the named client
 // endpoint and its binding configuration from the Configuration it is given and hands them to
-// ChannelFactory<T> / DuplexChannelFactory<T>.
+// ChannelFactory<T> / DuplexChannelFactory<T>. Mono's OnOpened leaves a new ambient transaction on
+// the calling thread, which Windows does not: both put the caller's own back.
 using System;
 using System.Linq;
 using System.ServiceModel;
@@ -21,13 +22,7 @@ namespace System.ServiceModel.Configuration
         {
         }
 
-        protected override void OnOpened()
-        {
-            // As in ConfigurationDuplexChannelFactory.
-            var current = System.Transactions.Transaction.Current;
-            base.OnOpened();
-            System.Transactions.Transaction.Current = current;
-        }
+        protected override void OnOpened() => ConfiguredEndpoint.KeepCallersTransaction(base.OnOpened);
     }
 
     public class ConfigurationDuplexChannelFactory<TChannel> : DuplexChannelFactory<TChannel>
@@ -41,14 +36,7 @@ namespace System.ServiceModel.Configuration
         {
         }
 
-        protected override void OnOpened()
-        {
-            // Mono's OnOpened leaves a new ambient transaction on the calling thread, which
-            // Windows does not: the caller's own is put back.
-            var current = System.Transactions.Transaction.Current;
-            base.OnOpened();
-            System.Transactions.Transaction.Current = current;
-        }
+        protected override void OnOpened() => ConfiguredEndpoint.KeepCallersTransaction(base.OnOpened);
     }
 
     internal class ConfiguredEndpoint
@@ -69,5 +57,12 @@ namespace System.ServiceModel.Configuration
 
         public Binding Binding { get; }
         public EndpointAddress Address { get; }
+
+        public static void KeepCallersTransaction(Action open)
+        {
+            var current = System.Transactions.Transaction.Current;
+            open();
+            System.Transactions.Transaction.Current = current;
+        }
     }
 }
