@@ -20,6 +20,7 @@ namespace AdapterSuite.ClientApi
     public class AdapterServiceCallback : IAdapterServiceCallback
     {
         private epRequestManager reqMan;
+        private readonly Guid id = Guid.NewGuid();
 
         public AdapterServiceCallback(epRequestManager ReqMan)
         {
@@ -43,8 +44,8 @@ namespace AdapterSuite.ClientApi
 
         public Guid Id
         {
-            // A new Guid is returned on every read, so two reads of Id never compare equal.
-            get { return Guid.NewGuid(); }
+            // Made once per callback, so the service can tell its subscribers apart.
+            get { return id; }
         }
 
         Guid IAdapterServiceCallback.get_Id()

@@ -27,7 +27,7 @@ namespace AdapterSuite.ClientApi
     [ClassInterface(ClassInterfaceType.None)]
     [ComDefaultInterface(typeof(IAdminManager))]
     [ComVisible(true)]
-    public class epAdminManager : IAdminManager
+    public class epAdminManager : IAdminManager, IDisposable
     {
         /// <summary>
         /// Kept equal to the class Guid attribute above.
@@ -44,7 +44,7 @@ namespace AdapterSuite.ClientApi
         private IAdapterAdminServiceChannel _adapterServiceChannel;
         private ConfigurationChannelFactory<IAdapterAdminServiceChannel> _adapterChannelFactory = null;
         /// <summary>
-        /// Once this is true no channel is ever created again, even after the existing one faults.
+        /// Cleared when the channel faults, so the next call creates a new one.
         /// </summary>
         private bool _channelCreated = false;
 
@@ -103,12 +103,17 @@ namespace AdapterSuite.ClientApi
                     throw new ConfigurationFileLoadException(configFileLocation, ex);
                 }
 
-                // Set up the channel factory using the config file
+                // Set up the channel factory using the config file; one whose channel faulted is released
+                if (_adapterChannelFactory != null)
+                {
+                    _adapterChannelFactory.Abort();
+                }
                 _adapterChannelFactory = new ConfigurationChannelFactory<IAdapterAdminServiceChannel>(
                     "NetNamedPipeAdminServiceBindingEndpoint", owner, null);
 
                 // Create the channel
                 _adapterServiceChannel = _adapterChannelFactory.CreateChannel();
+                _adapterServiceChannel.Faulted += (sender, e) => _channelCreated = false;
                 // The flag is set only after CreateChannel succeeds, so a failed attempt is
                 // retried on the next call.
                 _channelCreated = true;
@@ -245,6 +250,17 @@ namespace AdapterSuite.ClientApi
             }
         }
         #endregion
+
+        /// <summary>
+        /// Closes the channel factory, and with it the channel, once the caller is done.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            if (_adapterChannelFactory != null)
+            {
+                _adapterChannelFactory.Close();
+            }
+        }
 
         #region Private Methods
         /// <summary>

@@ -167,6 +167,11 @@ namespace AdapterSuite.ClientApi
                 //Then attempt to establish channel to listen
                 try
                 {
+                    // A factory of an earlier activation is released with its channel.
+                    if (_adapterDuplexChannelFactory != null)
+                    {
+                        _adapterDuplexChannelFactory.Abort();
+                    }
                     _callback = new AdapterServiceCallback(this);
                     // The endpoint name must match an endpoint in the mapped configuration file.
                     // The callback object receives calls from the host on this duplex channel.

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.ServiceModel.Channels;
 using AdapterSuite.ClientApi.AdapterService;
 using Xunit;
 
@@ -38,6 +41,13 @@ namespace AdapterSuite.ClientApi.Tests
             Assert.Contains(File.ReadAllLines(audit), x => x.EndsWith("request: audited request"));
             Assert.True(requestManager.GetResponse(out var response, out _, out _));
             Assert.Equal("audited request", response);
+
+            // A channel that faults is replaced on the next call. Mono's channel does not fault
+            // when its service goes away, so the channel behind its proxy is faulted here.
+            var proxy = RemotingServices.GetRealProxy(typeof(epAdminManager).GetField("_adapterServiceChannel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(admin));
+            var channel = proxy.GetType().GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
+            typeof(CommunicationObject).GetMethod("Fault", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(channel, null);
+            Assert.True(admin.CleardownAuditTrail(out errorNumber, out var errorDescription), errorDescription);
         }
 
         [Fact]

@@ -50,6 +50,9 @@ namespace AdapterSuite.ClientApi.Tests
             Assert.Equal("<request/>", response);
             Assert.Equal(0, errorNumber);
             Assert.Equal(string.Empty, errorDescription);
+
+            IAdapterServiceCallback callback = new AdapterServiceCallback(manager);
+            Assert.Equal(callback.get_Id(), callback.get_Id());
         }
 
         [Fact]
@@ -120,6 +123,7 @@ namespace AdapterSuite.ClientApi.Tests
         public void TheManagerReactivatesWhenTheServiceComesBack()
         {
             var manager = Activate();
+            var firstFactory = (ICommunicationObject)typeof(epRequestManager).GetField("_adapterDuplexChannelFactory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
             adapter.Service.Close();
             // Mono's net.tcp channel never faults when its service goes away, so its Faulted
             // handler is called as the channel would call it.
@@ -129,6 +133,7 @@ namespace AdapterSuite.ClientApi.Tests
             Thread.Sleep(1000);
             adapter.Service.Open(AdapterServiceFixture.ConfigFile);
             Assert.True(WaitFor(() => manager.Activated, 20), "not reactivated");
+            Assert.Equal(CommunicationState.Closed, firstFactory.State);
             var responded = new ManualResetEvent(false);
             manager.Responded += () => responded.Set();
             Assert.True(manager.SendRequest("again", out var n, out var d), n + d);
