@@ -50,9 +50,11 @@ namespace Dravora.eDental.Tests
         [Fact]
         public void ABatchSendsEachClaim()
         {
-            Assert.Equal(0, interop.Execute(EDentalHost.Request("batchClaims", new JArray(EDentalHost.Claim(102), EDentalHost.Claim(103)))));
+            Assert.Equal(0, interop.Execute(EDentalHost.Request("batchClaims", new JArray(EDentalHost.Claim(102), EDentalHost.Claim(103), new JObject()))));
             host.WaitFor("claim", x => (int)x["reference"] == 102);
             host.WaitFor("claim", x => (int)x["reference"] == 103);
+            // A claim with no reference is reported under none, not under the claim before it.
+            Assert.StartsWith("NullReferenceException", (string)host.WaitFor("claimSent", x => (int)x["reference"] == 0)["result"]);
         }
 
         [Fact]

@@ -41,7 +41,16 @@ namespace Dravora.eDental.Application
         private MailMessage CreateMail(SendClaimsToSupportParams parameters, IList<AuditPath> attachments)
         {
             MailMessage mail = CreateMailMessage(parameters, attachments);
-            AttachFilesToMail(mail, attachments);
+            try
+            {
+                AttachFilesToMail(mail, attachments);
+            }
+            catch
+            {
+                // Closes the attachment files already opened.
+                mail.Dispose();
+                throw;
+            }
             return mail;
         }
 

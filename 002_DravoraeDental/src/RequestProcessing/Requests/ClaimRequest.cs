@@ -63,10 +63,11 @@ namespace Dravora.eDental.RequestProcessing.Requests
 
         /// <summary>
         /// Exceptions are turned into a host notification plus a log entry and never rethrown; a
-        /// failure before the reference is read reports the previous or default reference.
+        /// failure before the reference is read reports reference 0, not an earlier claim's.
         /// </summary>
         public override void Execute(JsonRequestResponse jsonRequest, ref object response)
         {
+            claimReference = 0;
             try
             {
                 base.Execute(jsonRequest, ref response);
