@@ -11,11 +11,16 @@ namespace Dravora.JsonServices.Tests
         [Fact]
         public void FeeScaleWriterWritesWhatFeeScaleReaderReads()
         {
-            var text = File.ReadAllText(Path.Combine(JsonServicesFixture.DataPath, "2023-04-01.nhfx")).Replace("\r\n", "\n");
-            var feeScale = new FeeScaleReader().Read(new StringReader(text));
-            var writer = new StringWriter {NewLine = "\n"};
-            new FeeScaleWriter().Write(writer, feeScale);
-            Assert.Equal(text, writer.ToString());
+            // Also under a decimal comma, with fractional steps and escaped characters in descriptions.
+            var text = File.ReadAllText(Path.Combine(JsonServicesFixture.DataPath, "2023-04-01.nhfx")).Replace("\r\n", "\n")
+                + "S:0402,2,1,12.5,10,2,7.25,5.8|Scaling\nI:0301,2~1,51.45,22.81|Bridge ^^- one~2,50,15|Bridge ^! two\n";
+            JsonServicesFixture.InCommaDecimalCulture(() =>
+            {
+                var feeScale = new FeeScaleReader().Read(new StringReader(text));
+                var writer = new StringWriter {NewLine = "\n"};
+                new FeeScaleWriter().Write(writer, feeScale);
+                Assert.Equal(text, writer.ToString());
+            });
         }
 
         [Theory]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Dravora.JsonServices.Application;
 using Dravora.JsonServices.Interop;
 using Newtonsoft.Json.Linq;
@@ -31,6 +33,21 @@ namespace Dravora.JsonServices.Tests
         public void Callback(string message)
         {
             lock (Messages) Messages.Add(message);
+        }
+
+        /// <summary>Runs the action under a culture whose decimal separator is a comma.</summary>
+        public static void InCommaDecimalCulture(Action action)
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         public JObject Execute(string json)

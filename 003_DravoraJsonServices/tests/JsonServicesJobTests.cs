@@ -55,10 +55,13 @@ namespace Dravora.JsonServices.Tests
         [Fact]
         public void LookupFeeCodeGivesTheFeeForOne()
         {
-            var found = host.Execute("{\"service\":\"lookupFeeCode\",\"parameters\":{\"acceptanceDate\":\"2023-05-01\",\"code\":\"1401\"}}")["parameters"];
-            Assert.True((bool)found["found"]);
-            Assert.Equal("2023-04-01", (string)found["feeScaleDate"]);
-            Assert.Equal(10.00m, (decimal)found["fee"]["dentist"]);
+            JsonServicesFixture.InCommaDecimalCulture(() =>
+            {
+                var found = host.Execute("{\"service\":\"lookupFeeCode\",\"parameters\":{\"acceptanceDate\":\"2023-05-01\",\"code\":\"0101\"}}")["parameters"];
+                Assert.True((bool)found["found"]);
+                Assert.Equal("2023-04-01", (string)found["feeScaleDate"]);
+                Assert.Equal(8.50m, (decimal)found["fee"]["dentist"]);
+            });
         }
 
         [Fact]

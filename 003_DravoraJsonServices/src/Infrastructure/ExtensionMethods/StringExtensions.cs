@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Dravora.JsonServices.Infrastructure.ExtensionMethods
 {
@@ -45,7 +46,8 @@ namespace Dravora.JsonServices.Infrastructure.ExtensionMethods
         public static string UnescapeString(this string s)
         {
             if (s.IndexOf('^') >= 0)
-                s = s.Replace("^-", "~").Replace("^!", "|").Replace("^^", "^");
+                // One pass from the left, so the ^ of an escaped ^ is not read again.
+                s = Regex.Replace(s, @"\^[-!^]", m => m.Value == "^-" ? "~" : m.Value == "^!" ? "|" : "^");
             return s;
         }
 

@@ -194,7 +194,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
                 NhsHelper.CheckDiscretionaryCodeAndCount(ref code, ref count, LogError);
 
                 var feeItem = TryGetFeeItem(code, count);
-                var teeth = GetTeeth(code, treatments);
+                var teeth = GetTeeth(code, count, treatments);
 
                 var isSuccess = feeItem != null && !errorsLogged;
 
@@ -221,11 +221,11 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
                 logError(s);
             }
 
-            private List<NhsTooth> GetTeeth(string code, ICollection<Treatment> treatments)
+            private List<NhsTooth> GetTeeth(string code, int count, ICollection<Treatment> treatments)
             {
-                // Whether teeth are required is looked up with the count as well, so a code plus
-                // count entry can require teeth.
-                return TeethRequired(code, treatments.Count) ? GetTeeth(treatments) : noTeeth;
+                // Whether teeth are required is looked up with the count as well (a discretionary
+                // code's own count), so a code plus count entry can require teeth.
+                return TeethRequired(code, count) ? GetTeeth(treatments) : noTeeth;
             }
 
             private bool TeethRequired(string code, int count)

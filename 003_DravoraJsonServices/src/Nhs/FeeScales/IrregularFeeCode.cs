@@ -77,10 +77,9 @@ namespace Dravora.JsonServices.Nhs.FeeScales
         private FeeItem FeeItemFromSegment(IReadOnlyList<string> parts, string description)
         {
             var count = int.Parse(parts[0]);
-            // decimal.Parse uses the current culture, as does the formatting in Serialize. A saved
-            // string is only read back reliably under the same culture.
-            var dentist = decimal.Parse(parts[1]);
-            var patient = decimal.Parse(parts[2]);
+            // decimal.Parse uses the invariant culture, as does the formatting in Serialize.
+            var dentist = decimal.Parse(parts[1], CultureInfo.InvariantCulture);
+            var patient = decimal.Parse(parts[2], CultureInfo.InvariantCulture);
             // Code must already be set here. Both constructors assign it before adding items.
             return new FeeItem(Code, count, description, dentist, patient);
         }
@@ -187,7 +186,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
             // segments.
             sb.Append(string.Format("{0},{1}", Code, items.Count));
             foreach (var feeItem in items.Values)
-                sb.Append(string.Format("~{0},{1:0.##},{2:0.##}|{3}",
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "~{0},{1:0.##},{2:0.##}|{3}",
                                 feeItem.Count, feeItem.Dentist, feeItem.Patient, feeItem.Description.EscapeString()));
             return sb.ToString();
         }

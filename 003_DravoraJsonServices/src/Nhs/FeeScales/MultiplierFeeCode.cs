@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Dravora.JsonServices.Nhs.FeeScales.Interfaces;
 
 namespace Dravora.JsonServices.Nhs.FeeScales
@@ -49,11 +50,10 @@ namespace Dravora.JsonServices.Nhs.FeeScales
             // fails with the code already parsed.
             if (fields.Length != NumberFieldsInSerializedLine)
                 throw new ArgumentException($"Serialization input should have {NumberFieldsInSerializedLine} comma-separated fields but has {fields.Length}.");
-            // Parsing uses the current culture, matching the culture-sensitive 0.## format used by
-            // Serialize.
+            // Parsing uses the invariant culture, matching the 0.## format used by Serialize.
             MaxCount = Int32.Parse(fields[1]);
-            dentist = Decimal.Parse(fields[2]);
-            patient = Decimal.Parse(fields[3]);
+            dentist = Decimal.Parse(fields[2], CultureInfo.InvariantCulture);
+            patient = Decimal.Parse(fields[3], CultureInfo.InvariantCulture);
             Description = description;
         }
 
@@ -96,7 +96,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
         {
             // The 0.## format drops trailing zeros, so 12.50 is written as 12.5; the description
             // follows the pipe so it may contain commas.
-            return $"{Code},{MaxCount},{dentist:0.##},{patient:0.##}|{Description}";
+            return FormattableString.Invariant($"{Code},{MaxCount},{dentist:0.##},{patient:0.##}|{Description}");
         }
 
         /// <summary>Iterates each price in the code passing it as a parameter to the given action.</summary>

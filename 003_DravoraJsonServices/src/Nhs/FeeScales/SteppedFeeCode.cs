@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Dravora.JsonServices.Nhs.FeeScales.Interfaces;
@@ -80,7 +81,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
             // The step count is written so the reader can check the field total.
             stringBuilder.Append($"{Code},{steps.Length}");
             foreach (var step in steps)
-                stringBuilder.Append($",{step.Count},{step.Dentist:0.##},{step.Patient:0.##}");
+                stringBuilder.Append(FormattableString.Invariant($",{step.Count},{step.Dentist:0.##},{step.Patient:0.##}"));
             stringBuilder.Append('|');
             stringBuilder.Append(Description);
             return stringBuilder.ToString();
@@ -108,9 +109,18 @@ namespace Dravora.JsonServices.Nhs.FeeScales
 
         private static Step[] GetSteps(IEnumerable<FeeItem> feeItems)
         {
-            // Items are grouped by dentist fee, so two steps with equal dentist fees merge into
-            // one group and its patient fee comes from the first item.
-            return feeItems.GroupBy(x => x.Dentist).Select(g => new Step(g.Count(), g.Key, g.First().Patient)).ToArray();
+            // Each run of consecutive items with the same dentist and patient fees is one step, so
+            // the steps keep their order and their own fees.
+            var steps = new List<Step>();
+            foreach (var item in feeItems)
+            {
+                var last = steps.LastOrDefault();
+                if (last != null && last.Dentist == item.Dentist && last.Patient == item.Patient)
+                    steps[steps.Count - 1] = new Step(last.Count + 1, last.Dentist, last.Patient);
+                else
+                    steps.Add(new Step(1, item.Dentist, item.Patient));
+            }
+            return steps.ToArray();
         }
 
         #endregion
@@ -196,8 +206,8 @@ namespace Dravora.JsonServices.Nhs.FeeScales
                 // three fields.
                 var offset = 2 + index * 3;
                 var n = int.Parse(values[offset]);
-                var dentist = decimal.Parse(values[offset + 1]);
-                var patient = decimal.Parse(values[offset + 2]);
+                var dentist = decimal.Parse(values[offset + 1], CultureInfo.InvariantCulture);
+                var patient = decimal.Parse(values[offset + 2], CultureInfo.InvariantCulture);
                 return new Step(n, dentist, patient);
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace Dravora.JsonServices.Nhs.FeeScales.Interfaces
@@ -25,8 +26,8 @@ namespace Dravora.JsonServices.Nhs.FeeScales.Interfaces
             var fields = s.Split(',').Select(x => x.Trim()).ToArray();
             if (fields.Length != 3)
                 throw new ArgumentException($"Fee scale requires 3 fields in its parameter line but has {fields.Length}.");
-            // Parsing is culture-dependent; the written form uses yyyy-MM-dd and fixed decimals.
-            return new FeeScaleParameters(DateTime.Parse(fields[0]), decimal.Parse(fields[1]), decimal.Parse(fields[2]));
+            // Parsed with the invariant culture; the written form uses yyyy-MM-dd and fixed decimals.
+            return new FeeScaleParameters(DateTime.Parse(fields[0], CultureInfo.InvariantCulture), decimal.Parse(fields[1], CultureInfo.InvariantCulture), decimal.Parse(fields[2], CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -83,7 +84,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales.Interfaces
         public override string ToString()
         {
             // Writes the three header fields in the order Parse reads them.
-            return $"{Date:yyyy-MM-dd},{MaximumPatientCharge:0.00},{PriorApprovalLimit:0.00}";
+            return FormattableString.Invariant($"{Date:yyyy-MM-dd},{MaximumPatientCharge:0.00},{PriorApprovalLimit:0.00}");
         }
 
     }
