@@ -269,18 +269,18 @@ namespace AdapterSuite.ClientApi
         /// </summary>
         private string GetConfigFileLocation()
         {
-            string configner = System.Configuration.ConfigurationManager.AppSettings[
+            string configFile = System.Configuration.ConfigurationManager.AppSettings[
                "AdapterSuite.ClientApi.ConfigurationFileLocation"];
 
             // A blank or whitespace-only setting is treated the same as a missing one.
-            if (configner == null || configner.Trim() == string.Empty)
+            if (configFile == null || configFile.Trim() == string.Empty)
             {
                 // Uses the location of the assembly that holds epRequestManager, not the executing
                 // process.
-                configner = Assembly.GetAssembly(typeof(epRequestManager)).Location + ".config";
-                return configner;
+                configFile = Assembly.GetAssembly(typeof(epRequestManager)).Location + ".config";
+                return configFile;
             }
-            return configner;
+            return configFile;
         }
         #endregion
     }

@@ -109,8 +109,7 @@ namespace AdapterSuite.ClientApi
         {
             try
             {
-                IEventLogger EventLog = new EventLogger();
-                return Activate(out errorNumber, out errorDescription, EventLog);
+                return Activate(out errorNumber, out errorDescription, new EventLogger());
             }
             catch (Exception ex)
             {
