@@ -1,5 +1,6 @@
 using Dravora.eDental.Infrastructure.ExtensionMethods;
 using Dravora.eDental.Application;
+using Dravora.eDental.Application.Xml;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -22,7 +23,7 @@ namespace Dravora.eDental.ResponseProcessing
         {
             // Every element lookup in the handlers is qualified with this namespace; unqualified
             // names would find nothing.
-            ns = XNamespace.Get("http://www.eps.nds.scot.nhs.uk");
+            ns = XNamespace.Get(EDentalConstants.Namespace);
         }
 
         protected static Message GetJsonResponse(string responseType, string messageId, object parameters)

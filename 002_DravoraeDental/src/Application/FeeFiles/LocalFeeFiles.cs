@@ -35,8 +35,7 @@ namespace Dravora.eDental.Application.FeeFiles
             // Creating the folder first lets a new install scan an empty folder instead of failing
             // on a missing one.
             Directory.CreateDirectory(localPath);
-            var existingFiles = scanner.GetSortedFiles(localPath, searchPattern);
-            return existingFiles;
+            return scanner.GetSortedFiles(localPath, searchPattern);
         }
 
         public FeeFiles GetMissingFiles(FeeFiles availableFiles)

@@ -32,7 +32,7 @@ namespace Dravora.eDental.Application.Xml
 
             // Child element order here fixes the order in the XML message. Optional sections
             // evaluate to nothing when their data is absent, so they leave no empty element.
-            string result = envBuilder.Build(claim.Header,
+            return envBuilder.Build(claim.Header,
                 x.Element("DentalClaimRequest", new XAttribute("SchemaVersion", "1.0"),
                     FormDetails(),
                     ClaimReferenceDetails(claim.Reference),
@@ -44,7 +44,6 @@ namespace Dravora.eDental.Application.Xml
                     DentistDeclarationDetails(claim),
                     PaymentClaimDetails(claim.Payment),
                     x.Optional(claim.Observations, Observations)));
-            return result;
         }
 
         private static void EnforceRequiredParameters(TransactionHeader header)
@@ -353,15 +352,15 @@ namespace Dravora.eDental.Application.Xml
         {
             return x.Element("PatientDeclaration",
                 GetDeclaration("Acceptance", claim.Declaration.Patient.OnAcceptance),
-                x.Optional(ShouldIncludeAcceptanceDeclaration(claim), () => GetDeclaration("Completion", claim.Declaration.Patient.OnCompletion)));
+                x.Optional(ShouldIncludeCompletionDeclaration(claim), () => GetDeclaration("Completion", claim.Declaration.Patient.OnCompletion)));
         }
 
         /// <summary>
-        /// Despite the name, this gates the DeclarationOnCompletion element. It is sent only when
-        /// the dentist has not declared PFTR and the acceptance exemption is not Under18. The
-        /// acceptance declaration is always sent.
+        /// Gates the DeclarationOnCompletion element. It is sent only when the dentist has not
+        /// declared PFTR and the acceptance exemption is not Under18. The acceptance declaration
+        /// is always sent.
         /// </summary>
-        private static bool ShouldIncludeAcceptanceDeclaration(ClaimParameters claim)
+        private static bool ShouldIncludeCompletionDeclaration(ClaimParameters claim)
         {
             return PatientDidNotFailToReturn(claim) && ExemptionIsNotUnder18(claim);
         }

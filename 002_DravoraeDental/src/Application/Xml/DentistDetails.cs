@@ -18,12 +18,12 @@ namespace Dravora.eDental.Application.Xml
             set
             {
                 var fullName = value.Trim();
-                var lastSpace = fullName.IndexOf(" ", StringComparison.Ordinal);
-                if (lastSpace < 0)
+                var firstSpace = fullName.IndexOf(" ", StringComparison.Ordinal);
+                if (firstSpace < 0)
                     throw new ArgumentException("Dentist must have a full name.");
 
-                Forename = fullName.Substring(0, lastSpace);
-                Surname = fullName.Substring(lastSpace + 1);
+                Forename = fullName.Substring(0, firstSpace);
+                Surname = fullName.Substring(firstSpace + 1);
             }
         }
 

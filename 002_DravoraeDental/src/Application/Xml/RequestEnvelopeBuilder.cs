@@ -75,12 +75,10 @@ namespace Dravora.eDental.Application.Xml
         {
             // The header sits before AppBodies. The header builder also gets the body, because it
             // names the body in its definitions.
-            var root = x.Element(body.Name.LocalName + "Env",
+            return x.Element(body.Name.LocalName + "Env",
                 new XAttribute("SchemaVersion", "1.0"),
                     headerBuilder.Build(header, body), x.Element("AppBodies", body)
             );
-
-            return root;
         }
 
         /// <summary>
@@ -92,8 +90,7 @@ namespace Dravora.eDental.Application.Xml
             using (var sw = new Utf8StringWriter())
             {
                 xDoc.Save(sw);
-                var s = sw.ToString();
-                return s;
+                return sw.ToString();
             }
         }
     }
