@@ -11,8 +11,8 @@ namespace Dravora.JsonServices.RequestProcessing
 			if (request.Parameters == null)
 				throw new InvalidOperationException(string.Format("Request parameters missing for JSON service {0}.", request.ServiceName));
 
-			// ToObject uses Json.NET's default serializer, not the camelCase output settings
-			// above.
+			// ToObject uses Json.NET's default serializer, not the camelCase output settings of
+			// JsonServiceBase.
 			return GetResponse(request.ServiceName, Execute(request.Parameters.ToObject<T>()));
 		}
 
