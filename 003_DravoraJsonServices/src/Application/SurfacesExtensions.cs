@@ -24,13 +24,13 @@ namespace Dravora.JsonServices.Application
             var anterior = tooth % 10 <= 3;
             // A first digit of 1 or 2 gives "P" and any other gives "L", so tooth 26 gives "P" and
             // tooth 36 gives "L".
-            var @lower = tooth / 10 <= 2;
+            var upper = tooth / 10 <= 2;
 
             // Letters always come out in the order M, B, L/P, I/O, D. Only the exact result "OD"
             // is reordered below.
             if ((surfaces & Surfaces.Mesial) != 0) result += "M";
             if ((surfaces & Surfaces.Buccal) != 0) result += "B";
-            if ((surfaces & Surfaces.LingualOrPalatal) != 0) result += @lower ? "P" : "L";
+            if ((surfaces & Surfaces.LingualOrPalatal) != 0) result += upper ? "P" : "L";
             if ((surfaces & Surfaces.IncisalOrOcclusal) != 0) result += anterior ? "I" : "O";
             if ((surfaces & Surfaces.Distal) != 0) result += "D";
 

@@ -25,7 +25,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
         /// <summary>
         /// 1025 also sets the TeethRequired bit.
         /// </summary>
-        QualifierIsCount = UseCount | 1,
+        QualifierIsCount = UseCount | TeethRequired,
         FullCharting = Charting | MaterialRequired | AnnotationRequired | TeethRequired | SurfacesRequired,
         FillingMask = AmalgamFilling | ResinFilling | GlassFilling,
         FillingInlayMask = FillingMask | Inlay

@@ -9,7 +9,7 @@ namespace Dravora.JsonServices.Nhs.FeeFiles
     public class FeeInformationRepositoryParameters : RepositoryParameters
     {
         public FeeInformationRepositoryParameters(ServiceSettings settings)
-            : base(settings.GetFeeInformationDirectory(), ".mfix", "fee information file")
+            : base(settings.GetFeeInformationDirectory(), FeeScaleConstants.FeeInformationFileExtension, "fee information file")
         {
         }
     }

@@ -3,7 +3,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
 	public class FeeScaleConstants
 	{
 		/// <summary>
-		/// Must match the search patterns used in ListMissingFeeFilesService.
+		/// ListMissingFeeFilesService builds its search patterns from these.
 		/// </summary>
 		public const string FeeScaleFileExtension = ".nhfx";
 		public const string FeeInformationFileExtension = ".mfix";

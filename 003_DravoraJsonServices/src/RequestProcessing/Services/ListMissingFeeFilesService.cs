@@ -2,6 +2,7 @@ using Dravora.JsonServices.Application.InversionOfControl;
 using Dravora.JsonServices.Application.Interfaces;
 using Dravora.JsonServices.Infrastructure.Interfaces;
 using Dravora.JsonServices.Nhs.FeeFiles;
+using Dravora.JsonServices.Nhs.FeeScales;
 
 namespace Dravora.JsonServices.RequestProcessing.Services
 {
@@ -41,8 +42,8 @@ namespace Dravora.JsonServices.RequestProcessing.Services
 		{
 			return new Nhs.FeeFiles.FeeFiles
 			{
-				FeeScales = scanner.GetSortedFiles(settings.GetFeeScalesDirectory(), "*.nhfx"),
-				FeeInformation = scanner.GetSortedFiles(settings.GetFeeInformationDirectory(), "*.mfix")
+				FeeScales = scanner.GetSortedFiles(settings.GetFeeScalesDirectory(), "*" + FeeScaleConstants.FeeScaleFileExtension),
+				FeeInformation = scanner.GetSortedFiles(settings.GetFeeInformationDirectory(), "*" + FeeScaleConstants.FeeInformationFileExtension)
 			};
 		}
 	}
