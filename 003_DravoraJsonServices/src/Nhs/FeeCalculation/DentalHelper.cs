@@ -18,7 +18,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
             if (quadrant < 1 || quadrant > 4)
                 quadrant = 1;
 
-            return (Quadrant)(byte)quadrant;
+            return (Quadrant)quadrant;
         }
 
         public static string ToothToString(int tooth)

@@ -154,8 +154,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
             /// </summary>
             private string GetCodeToUse(string code)
             {
-                var codeToUse = CodeQualifierIsCount(code) ? ExtractFourDigitCode(code) : code;
-                return codeToUse;
+                return CodeQualifierIsCount(code) ? ExtractFourDigitCode(code) : code;
             }
 
             private bool CodeQualifierIsCount(string code)

@@ -13,13 +13,13 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
 
             // A code flagged as both a filling and an inlay cannot be charted, so this throws
             // instead of choosing one.
-            if ((short)filling != 0 && (short)inlay != 0)
+            if (filling != 0 && inlay != 0)
                 throw new InvalidOperationException($"Invalid combination of filling with inlay flags ({(filling | inlay)}).");
 
-            if ((short)filling != 0)
+            if (filling != 0)
                 return NhsChartItem.AnnotationCode.Filling;
 
-            return (short)inlay != 0
+            return inlay != 0
                 ? NhsChartItem.AnnotationCode.GoldInlay
                 : NhsChartItem.AnnotationCode.None;
         }

@@ -25,8 +25,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation
             {
                 if (feeInformation.RequiresSurfaces(group.Key))
                 {
-                    IEnumerable<Treatment> mergedThings = Merge(group.Key, group);
-                    merged.AddRange(mergedThings);
+                    merged.AddRange(Merge(group.Key, group));
                 }
                 else
                 {

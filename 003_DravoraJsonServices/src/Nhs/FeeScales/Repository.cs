@@ -85,8 +85,7 @@ namespace Dravora.JsonServices.Nhs.FeeScales
 
         private TItem Load(DateTime date)
         {
-            var result = reader.Read(GetPath(date));
-            return result;
+            return reader.Read(GetPath(date));
         }
 
         private string GetPath(DateTime date)

@@ -19,9 +19,7 @@ namespace Dravora.JsonServices.RequestProcessing.Services
 
 			// The count is fixed at 1. A null result yields a reply with no "parameters" field,
 			// since nulls are omitted.
-			FeeCodeInformation lookupResult = feeScale.TryGetInformation(parameters.Code, 1);
-
-			return lookupResult;
+			return feeScale.TryGetInformation(parameters.Code, 1);
 		}
 	}
 }

@@ -29,8 +29,7 @@ namespace Dravora.JsonServices.Nhs.FeeCalculation.Rules
                 ProcessTreatments(tooth, result.Add);
             }
 
-            IEnumerable<Treatment> checkedResults = CheckForMaximumFees(result, feeScale);
-            return checkedResults;
+            return CheckForMaximumFees(result, feeScale);
         }
 
         #region Maximum Fees
